@@ -43,7 +43,7 @@ public static class Scenes
 
     private static void BuildMain()
     {
-        GameObject camera = Make("Main Camera", null, 0, 0);
+        GameObject camera = Make("Main Camera");
         camera.AddComponent<Camera>();
         CameraFollow follow = camera.AddComponent<CameraFollow>();
 
