@@ -112,9 +112,9 @@ namespace UnityEngine
             {
                 Collider2D[] own = body.GetComponentsInChildren<Collider2D>().Where(c => c.enabled).ToArray();
                 Collider2D[] others = Colliders().Where(c => c.GetComponent<Rigidbody2D>() == null).Except(own).ToArray();
-                Func<IEnumerable<(Collider2D, Collider2D)>> touching = () =>
+                Func<List<(Collider2D, Collider2D)>> touching = () =>
                     own.SelectMany(a => others.Where(a.Overlaps).Select(b => (a, b))).ToList();
-                List<(Collider2D, Collider2D)> before = touching().ToList();
+                List<(Collider2D, Collider2D)> before = touching();
                 Transform transform = body.transform;
                 Vector3 position = transform.position;
                 Quaternion rotation = transform.rotation;
