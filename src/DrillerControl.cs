@@ -95,12 +95,13 @@ public class DrillerControl : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
             {
-                // Turning rate grows with engines and shrinks as parts are added.
-                rigidbody2D.angularVelocity = 4000 * numEngines * Time.deltaTime / numExtensions;
+                // Turning rate grows with engines and shrinks as parts are added; the fixed step keeps
+                // it the same at any frame rate.
+                rigidbody2D.angularVelocity = 4000 * numEngines * Time.fixedDeltaTime / numExtensions;
             }
             else if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow))
             {
-                rigidbody2D.angularVelocity = -4000 * numEngines * Time.deltaTime / numExtensions;
+                rigidbody2D.angularVelocity = -4000 * numEngines * Time.fixedDeltaTime / numExtensions;
             }
             else
             {

@@ -8,15 +8,21 @@ public class DrillerEngine : MonoBehaviour
     public ThrustFlameLogic ThrustPrefab;
     private GameObject m_parentDriller;
     private DrillerControl m_diller;
+    private MainGameLogic m_mainGameLogic;
 
     private void Start()
     {
         m_parentDriller = transform.parent.gameObject;
         m_diller = m_parentDriller.GetComponent<DrillerControl>();
+        m_mainGameLogic = GameObject.Find("MainGameLogic").GetComponent<MainGameLogic>();
     }
 
     private void FixedUpdate()
     {
+        if (m_mainGameLogic.PauseMainGame)
+        {
+            return;
+        }
         // Force scaled by fixedDeltaTime: 40 units at 50 steps a second.
         Vector3 drillUp = transform.up * 2000.0f * Time.fixedDeltaTime;
         if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))

@@ -74,7 +74,10 @@ public class JobTests
         // the second frame on.
         Frames(11, KeyCode.D);
         Assert.Equal(360 - 16, m_driller.transform.rotation.eulerAngles.z, 2);
+        // The same rate on a faster machine.
+        Time.deltaTime = 0.01f;
         Frames(1, KeyCode.LeftArrow);
+        Time.deltaTime = 0.02f;
         Assert.Equal(80, m_driller.rigidbody2D.angularVelocity, 3);
         m_main.BeginLevelUp();
         Frames(5, KeyCode.A);

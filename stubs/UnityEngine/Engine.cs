@@ -97,10 +97,10 @@ namespace UnityEngine
         public static void LoadLevel(string _name) => Engine.m_pendingLevel = _name;
     }
 
-    /// <summary>A fixed 0.02 s a frame, with one physics step a frame.</summary>
+    /// <summary>0.02 s a frame unless the host sets deltaTime, with one 0.02 s physics step a frame.</summary>
     public static class Time
     {
-        public static float deltaTime => 0.02f;
+        public static float deltaTime { get; set; } = 0.02f;
         public static float fixedDeltaTime => 0.02f;
         public static float fixedTime { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
