@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class DevourererLogic : MonoBehaviour
 {
-    private MainGameLogic m_mainGameYouKnowThisAlready;
+    private MainGameLogic m_mainGameLogic;
     public SpriteRenderer Fore;
     public SpriteRenderer Back;
     public float BurnAmount;
@@ -15,12 +15,12 @@ public class DevourererLogic : MonoBehaviour
 
     private void Start()
     {
-        m_mainGameYouKnowThisAlready = GameObject.Find("MainGameLogic").GetComponent<MainGameLogic>();
+        m_mainGameLogic = GameObject.Find("MainGameLogic").GetComponent<MainGameLogic>();
     }
 
     private void FixedUpdate()
     {
-        if (m_mainGameYouKnowThisAlready.PauseMainGame)
+        if (m_mainGameLogic.PauseMainGame)
         {
             return;
         }

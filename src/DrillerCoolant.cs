@@ -8,18 +8,18 @@ public class DrillerCoolant : MonoBehaviour
     private DrillerControl m_driller;
     public float CoolAmount = 0.1f;
     private AnimatedSprite m_spriteAnimation;
-    private MainGameLogic m_mainGameOnceAgain;
+    private MainGameLogic m_mainGameLogic;
 
 	private void Start ()
     {
         m_driller = GameObject.Find("Driller").GetComponent<DrillerControl>();
-        m_mainGameOnceAgain = GameObject.Find("MainGameLogic").GetComponent<MainGameLogic>();
+        m_mainGameLogic = GameObject.Find("MainGameLogic").GetComponent<MainGameLogic>();
         m_spriteAnimation = GetComponent<AnimatedSprite>();
 	}
 
     private void FixedUpdate()
     {
-        if (m_mainGameOnceAgain.PauseMainGame)
+        if (m_mainGameLogic.PauseMainGame)
         {
             return;
         }

@@ -7,13 +7,13 @@ public class DrillerEngine : MonoBehaviour
 {
     public ThrustFlameLogic ThrustPrefab;
     private GameObject m_parentDriller;
-    private DrillerControl m_diller;
+    private DrillerControl m_driller;
     private MainGameLogic m_mainGameLogic;
 
     private void Start()
     {
         m_parentDriller = transform.parent.gameObject;
-        m_diller = m_parentDriller.GetComponent<DrillerControl>();
+        m_driller = m_parentDriller.GetComponent<DrillerControl>();
         m_mainGameLogic = GameObject.Find("MainGameLogic").GetComponent<MainGameLogic>();
     }
 
@@ -30,7 +30,7 @@ public class DrillerEngine : MonoBehaviour
             // Pushing at the engine's position lets an off-centre engine also turn the driller.
             m_parentDriller.rigidbody2D.AddForceAtPosition(drillUp, transform.position);
             CreateThrust(transform.position + transform.up * -0.5f, transform.up * -4.0f, 1.0f);
-            m_diller.CurrentHeat += 0.01f;
+            m_driller.CurrentHeat += 0.01f;
         }
 
         if (Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow))
@@ -39,7 +39,7 @@ public class DrillerEngine : MonoBehaviour
             CreateThrust(transform.position + transform.up * 0.2f + transform.right * 0.4f, transform.up * 3.0f, 0.5f);
             CreateThrust(transform.position + transform.up * 0.2f - transform.right * 0.4f, transform.up * 3.0f, 0.5f);
             // Each thrusting engine adds 0.01 heat per step in each direction.
-            m_diller.CurrentHeat += 0.01f;
+            m_driller.CurrentHeat += 0.01f;
         }
     }
 
