@@ -57,7 +57,7 @@ public class AddComponentButton : MonoBehaviour
                     // into the map key.
                     Vector3 localPos = extension.transform.localPosition;
                     int x = Mathf.RoundToInt(localPos.x);
-                    int y = Mathf.RoundToInt(extension.transform.localPosition.y);
+                    int y = Mathf.RoundToInt(localPos.y);
                     // A drill gets no new neighbouring slots; every other part opens the four
                     // adjacent cells.
                     if (Name != "Drill")

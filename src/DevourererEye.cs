@@ -10,7 +10,7 @@ public class DevourererEye : MonoBehaviour
 
     private void Start()
     {
-        m_driller = GameObject.Find("Driller").gameObject;
+        m_driller = GameObject.Find("Driller");
     }
 
     private void FixedUpdate()
@@ -19,6 +19,6 @@ public class DevourererEye : MonoBehaviour
         // Halving y after normalising keeps the pupil inside an ellipse of radius 1 by 0.5.
         dirToDriller.Scale(new Vector3(1.0f, 0.5f, 1.0f));
 
-        Pupil.transform.localPosition = dirToDriller * 1.0f;
+        Pupil.transform.localPosition = dirToDriller;
     }
 }

@@ -46,7 +46,7 @@ public class DevourererLogic : MonoBehaviour
         Vector3 target = Camera.main.transform.position;
         // Never lets the monster sit more than 3 units above the camera, so it stays close behind.
         float y = Mathf.Max(target.y - 3.0f, transform.position.y);
-        transform.position = new Vector3(Camera.main.camera.transform.position.x, y);
+        transform.position = new Vector3(Camera.main.transform.position.x, y);
     }
 
     public void Hit()

@@ -52,7 +52,7 @@ public class DrillerControl : MonoBehaviour
         {
             Vector3 localPos = transform.GetChild(i).localPosition;
             int x = Mathf.RoundToInt(localPos.x);
-            int y = Mathf.RoundToInt(transform.GetChild(i).localPosition.y);
+            int y = Mathf.RoundToInt(localPos.y);
 
             if (x == _x && y == _y)
             {

@@ -32,12 +32,9 @@ public class DrillerLaser : MonoBehaviour
 
     private void UpdateLaser()
     {
-        SpriteRenderer impactRenderer = HitGlow;
-
         // Glows are hidden every step and shown again only while firing.
-        bool showRenders = false;
-        TurretGlow.enabled = showRenders;
-        impactRenderer.enabled = showRenders;
+        TurretGlow.enabled = false;
+        HitGlow.enabled = false;
 
         if (Input.GetMouseButton(0))
         {
@@ -73,8 +70,8 @@ public class DrillerLaser : MonoBehaviour
                 }
             }
 
-            impactRenderer.enabled = true;
-            impactRenderer.transform.position = end;
+            HitGlow.enabled = true;
+            HitGlow.transform.position = end;
             m_laser.SetActive(true);
             m_laser.transform.position = (start + end) * 0.5f;
             // Beam thickness pulses between 0.3 and 0.7.
